@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class LoadLightmapData : MonoBehaviour {
+    public GameObject prefab;
+    public Texture2D[] texture;
+    public LightmapData lightmapData;
+    private string level_name = "̉Country";
+
+    // Use this for initialization
+    void Start () {
+        GameObject instantiatedObject = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        LightmapData[] lightmapData=new LightmapData[2];
+        lightmapData[0]=new LightmapData();
+        lightmapData[0].lightmapFar = (Texture2D)Resources.Load("LightMaps/Level_" + level_name + "/LightingData", typeof(Texture2D)) as Texture2D;
+        LightmapSettings.lightmaps = lightmapData;
+        
+    }
+}
