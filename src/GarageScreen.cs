@@ -272,8 +272,8 @@ public class GarageScreen : MonoBehaviour
 	private void onGSSelectButtonClick ()
 	{
 		ResetVehicleValues ();
-		//if the control type is one, the device is in tilt control
-		carController.currentControl = (preferences.GetControlType () == 0) ? CarController.controlType.MultiTouch : CarController.controlType.Tilt;
+		//control type 0 is the accelerometer (tilt), 1 shows the arrow buttons
+		carController.currentControl = (preferences.GetControlType () == 0) ? CarController.controlType.Accel : CarController.controlType.Arrow;
 		// The chosen car is handed over for the race while it is still active.
 		GetComponent<QuestMaster> ().playerCar = playerVehicle;
 

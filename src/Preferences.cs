@@ -174,15 +174,15 @@ public class Preferences:MonoBehaviour{
 
 	//High Score Specific
 	public void SetHighScore(int Score){		
-		// ChasingMode uses the "HighScore" key, and every other mode shares "HighScoreTwoWay".
-		if(Persistent<DefaultValues>.Instance.mode==DefaultValues.GameMode.ChasingMode)
+		// One-way uses the "HighScore" key, and two-way uses "HighScoreTwoWay".
+		if(Persistent<DefaultValues>.Instance.mode==DefaultValues.levelmode.oneway)
 			PlayerPrefs.SetString("HighScore",codec.Encrypt(Score.ToString(),salt));
 		else
 			PlayerPrefs.SetString("HighScoreTwoWay",codec.Encrypt(Score.ToString(),salt));
 	}
 	
 	public int GetHighScore(){
-		if(Persistent<DefaultValues>.Instance.mode==DefaultValues.GameMode.ChasingMode){
+		if(Persistent<DefaultValues>.Instance.mode==DefaultValues.levelmode.oneway){
 			if(PlayerPrefs.GetString("HighScore")==string.Empty){
 				PlayerPrefs.SetString("HighScore",codec.Encrypt("0",salt));
 				return 0;

@@ -135,7 +135,7 @@ public class QuestsScreen : MonoBehaviour {
 		// so the child order made below (text, reward, coin icon, completed marker) must match the
 		// GetChild(0..3) lookups in the else branch.
 		if (content.transform.childCount == 0) {
-			Quest[] allQuests = master.quests;
+			QuestMaster.QuestLib[] allQuests = master.quests;
 			// Assumes master.quests holds at least length entries; a shorter array throws here.
 			for (int i = 0; i < length; i++) {
 				string questNo = (i + 1).ToString () + ". " + master.ResolveQuestStatement (allQuests [i]);

@@ -1,0 +1,6 @@
+namespace ElvaVo
+{
+    public class BypassAudioManager
+    {
+    }
+}
