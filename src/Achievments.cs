@@ -64,7 +64,7 @@ public class Achievments : MonoBehaviour {
 
 		if (cars == 5){
 
-			services.UnlockHobbyist();
+			services.UnlockCollector();
 		}
 
 	}

@@ -84,6 +84,14 @@ public class LevelSelectionScreen : MonoBehaviour
         {
             onCitySelectClick();
         }
+        if (go == lsDesertLevel)
+        {
+            onDesertSelectClick();
+        }
+        if (go == lsBeachLevel)
+        {
+            onBeachSelectClick();
+        }
         if (go == counterBase)
         {
             OnCoinsPlusClick();

@@ -49,7 +49,7 @@ public class iTween : MonoBehaviour {
 
 	static void Launch(GameObject target, Kind kind, Hashtable args) {
 		bool rotate = kind == Kind.RotateTo;
-		// A running tween of the same kind (moves together, turns) on the target is replaced.
+		// A running tween of the same kind (moves together, turns) on the target is replaced: its component takes the new settings.
 		iTween tween = null;
 		foreach (iTween t in target.GetComponents<iTween>())
 			if (t && !t.done && (t.kind == Kind.RotateTo) == rotate) {
