@@ -528,6 +528,33 @@ public class PauseScreen : Persistent<PauseScreen>
 			new Vector2(40,40),
 			new Vector3(-70,0,0));
 		resumeIcon.GetComponent<Image>().color = skin.white;
+		
+		//------restart------------
+		pwRestartButton = guiBaseClass.CreateButton(
+			"pwRestartButton",
+			pauseWindowBG.transform,
+			GUIBaseClass.alignment.BottomCenter,
+			new Vector2(225,70),
+			new Vector3(0,70,0),skin.white);
+		pwRestartButton.GetComponent<Image>().sprite = skin.grad2;
+		guiBaseClass.CreateText(
+			"Restart",
+			pwRestartButton.transform,
+			skin.font[0],
+			null,
+			null,
+			new Vector3(25,0,0),
+			null,
+			40,
+			skin.white);
+		restartIcon = guiBaseClass.CreateImage(
+			"RestartIcon",
+			pwRestartButton.transform,
+			skin.restart,
+			null,
+			new Vector2(40,40),
+			new Vector3(-70,0,0));
+		restartIcon.GetComponent<Image>().color = skin.white;
 		// The root is reset to the parent's origin at unit scale after all children are added.
 		pauseScreen.transform.localPosition = new Vector3(0,0,0);
 		pauseScreen.transform.localScale = new Vector3(1,1,1);

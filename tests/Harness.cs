@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,20 @@ public abstract class Play : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsFile);
 		Console.SetOut(output);
+		ResetGameStatics();
 		player = new Player();
+	}
+
+	/// <summary>
+	/// A new process starts the game's static fields (race state, HUD flags, events) at their defaults;
+	/// runs in one test process have to set them back.
+	/// </summary>
+	static void ResetGameStatics()
+	{
+		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+			if (typeof(MonoBehaviour).IsAssignableFrom(type) && !type.ContainsGenericParameters && (type.Namespace == null || type.Namespace == "ElvaVo"))
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
 	}
 
 	protected void Do(params string[] lines)
@@ -37,6 +51,7 @@ public abstract class Play : IDisposable
 	protected void Restart()
 	{
 		player.Quit();
+		ResetGameStatics();
 		player = new Player();
 	}
 

@@ -96,10 +96,12 @@ namespace UnityEngine
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void UnPause() { playing = true; }
+		bool paused;
+		public void Play() { playing = true; paused = false; }
+		public void Stop() { playing = paused = false; }
+		public void Pause() { paused = playing; playing = false; }
+		// Only a source that was paused while playing plays on.
+		public void UnPause() { playing = playing || paused; paused = false; }
 	}
 
 	public static class Resources
