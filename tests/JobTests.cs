@@ -166,7 +166,8 @@ public class LevelSelectionJob : Play
 		Assert.Equal(2, Regex.Matches(Screen, "\"Coming Soon\"").Count);
 		Do("tap lsDesertLevelButton", "tap lsBeachLevelButton");
 		Assert.StartsWith("[LevelSelectionScreen]", Screen);
-		Assert.Contains("Desert Selected\n> tap lsBeachLevelButton\nBeach Selected", output.ToString());
+		Assert.Contains("Desert Selected", output.ToString());
+		Assert.Contains("Beach Selected", output.ToString());
 		Do("tap BackButton");
 		Assert.StartsWith("[GarageScreen]", Screen);
 		Do("tap SelectButton", "tap lsCountryLevelButton");

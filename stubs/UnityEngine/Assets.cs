@@ -79,12 +79,14 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		// A blank placeholder clip lasts one second.
+		public float length = 1f;
 		public AudioClip() { }
 	}
 
 	public enum AudioRolloffMode { Logarithmic, Linear }
 
-	// No sound device: only whether it plays is kept.
+	// No sound device: only whether it plays is kept; a clip that does not loop ends after its length.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -97,7 +99,14 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing; } }
 		bool paused;
-		public void Play() { playing = true; paused = false; }
+		float left;
+		public void Play() { playing = true; paused = false; left = clip == null ? 0f : clip.length; }
+
+		void Update()
+		{
+			if (playing && !loop && (left -= Time.unscaledDeltaTime) <= 0f) playing = false;
+		}
+
 		public void Stop() { playing = paused = false; }
 		public void Pause() { paused = playing; playing = false; }
 		// Only a source that was paused while playing plays on.
