@@ -212,3 +212,18 @@ public class QuestRules : RulePlay
 		Assert.Equal(93, Prefs.GetCurrentQuestIndex());
 	}
 }
+
+public class AchievementRules : RulePlay
+{
+	[Fact]
+	public void TheFifthOwnedCarUnlocksTheCollector()
+	{
+		Home();
+		PlayerPrefs.SetInt("TotalCars", 4);
+		Prefs.SetCoinBalance(1000);
+		Do("tap PlayButton", "tap ForwardSelection", "tap UnlockButton", "tap YesButton");
+		Assert.Equal(5, PlayerPrefs.GetInt("TotalCars"));
+		Assert.Contains("achievement YOUR_ACHIEVEMENT_COLLECTOR_ID unlocked", output.ToString());
+		Assert.DoesNotContain("HOBBYIST", output.ToString());
+	}
+}
