@@ -31,11 +31,9 @@ namespace Prime31 {
 	}
 
 	public static class IAP {
-		static bool initialised;
 		static bool approveNext;
 
 		public static void init(string androidPublicKey) {
-			initialised = true;
 			Debug.Log("[billing] initialised; no licence check is done here");
 		}
 

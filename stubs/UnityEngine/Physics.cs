@@ -91,6 +91,13 @@ namespace UnityEngine
 				rb.position = p;
 			}
 			List<BoxCollider> boxes = Boxes();
+			Rigidbody[] bodies = new Rigidbody[boxes.Count];
+			Vector3[] mins = new Vector3[boxes.Count], maxs = new Vector3[boxes.Count];
+			for (int i = 0; i < boxes.Count; i++)
+			{
+				bodies[i] = Body(boxes[i]);
+				boxes[i].Bounds(out mins[i], out maxs[i]);
+			}
 			List<(BoxCollider, BoxCollider, bool)> enter = new List<(BoxCollider, BoxCollider, bool)>();
 			List<(BoxCollider, BoxCollider)> stay = new List<(BoxCollider, BoxCollider)>();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
@@ -98,12 +105,12 @@ namespace UnityEngine
 				for (int j = i + 1; j < boxes.Count; j++)
 				{
 					BoxCollider a = boxes[i], b = boxes[j];
-					Rigidbody ra = Body(a), rb = Body(b);
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if (a.gameObject == b.gameObject || (ra == null && rb == null) || (ra != null && ra == rb)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					// Touching solid boxes report only when at least one body is moved by physics.
 					bool counts = trigger || (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic);
-					if (!counts || !Overlap(a, b)) continue;
+					if (!counts || !Overlap(mins[i], maxs[i], mins[j], maxs[j])) continue;
 					now.Add((a, b));
 					if (!contacts.Contains((a, b))) enter.Add((a, b, trigger));
 					else if (!trigger) stay.Add((a, b));
@@ -136,11 +143,8 @@ namespace UnityEngine
 				if (self.gameObject.activeInHierarchy) Engine.Send(behaviour, message, arg);
 		}
 
-		static bool Overlap(BoxCollider a, BoxCollider b)
+		static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
 		{
-			Vector3 amin, amax, bmin, bmax;
-			a.Bounds(out amin, out amax);
-			b.Bounds(out bmin, out bmax);
 			return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
 		}
 
