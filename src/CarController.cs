@@ -476,8 +476,8 @@ public class CarController : MonoBehaviour {
 		}
 		gas = false;
 		brake = false;
-		// An all-zero quaternion is used here as the body's reset rotation.
-		transform.GetChild (0).rotation = new Quaternion(0,0,0,0);
+		// The body is levelled again.
+		transform.GetChild (0).rotation = Quaternion.identity;
 		// Distance from earlier runs is kept in lastDistance, so totalDistance keeps growing
 		// across restarts; previousScore does the same for totalScore.
 		lastDistance = totalDistance;

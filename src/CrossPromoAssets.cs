@@ -32,6 +32,7 @@ public class CrossPromoAssets: MonoBehaviour {
 
 	private adtypes currentAdType;
 	private bool isCrossPromoReady;
+	private int shownCampaign;
 
 	public delegate void OnCrossPromoListener();
 	public static event OnCrossPromoListener onInterstitialLoadListener;
@@ -71,10 +72,10 @@ public class CrossPromoAssets: MonoBehaviour {
 	void RaycastHitListener(Collider col){
 		
 		// The tags set in createInterstitialScreen choose the action. Tapping the image opens the
-		// store page of bundleIds[0].
+		// store page of the campaign whose image was loaded.
 		if (col.tag == interstitialTag) {
 			
-			Application.OpenURL("https://play.google.com/store/apps/details?id="+bundleIds[0]);
+			Application.OpenURL("https://play.google.com/store/apps/details?id="+bundleIds[shownCampaign]);
 		}
 		if (col.tag == closeTag) {
 			
@@ -162,8 +163,8 @@ public class CrossPromoAssets: MonoBehaviour {
 		string path_to_server = string.Empty;
 
 		
-		// On Android this picks the first campaign whose app is not installed. bundleIds and
-		// imageurls are matched by index, so imageurls must be at least as long.
+		// On Android this picks the first campaign whose app is not installed, elsewhere the first
+		// campaign. bundleIds and imageurls are matched by index, so imageurls must be at least as long.
 		if (Application.platform == RuntimePlatform.Android) {
 			
 			for(int i=0;i<bundleIds.Length;i++){
@@ -178,12 +179,13 @@ public class CrossPromoAssets: MonoBehaviour {
 						
 						path_to_server = interstitialPath+imageurls[i];
 					}
+					shownCampaign = i;
 					StartCoroutine(LoadAdGraphics(mr,path_to_server,400,400));
 					break;
 				}
 			}
 		}
-			
+		else
 		for(int i=0;i<bundleIds.Length;i++){
 			
 			if(currentAdType == adtypes.banner){
@@ -220,28 +222,30 @@ public class CrossPromoAssets: MonoBehaviour {
 		} else {
 
 			// Expects three lines: names, bundle ids and image paths, each split by tabs. Blank
-			// lines are dropped. Fewer than three lines throws an index error.
+			// lines are dropped. With fewer than three lines the Inspector values stay.
 			string[] textlist = GetScoresAttempt.text.Split (new string[]{"\n"}, StringSplitOptions.RemoveEmptyEntries);
+			if (textlist.Length >= 3) {
 			
-			string[] name = textlist[0].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
-			string[] appid = textlist[1].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
-			string[] imagespath = textlist[2].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
+				string[] name = textlist[0].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
+				string[] appid = textlist[1].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
+				string[] imagespath = textlist[2].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
 
 
-			// Copies from the server replace the values set in the Inspector.
-			names = new string[name.Length];
-			for(int i=0;i<name.Length;i++){
-				names[i] = name[i];
-			}
+				// Copies from the server replace the values set in the Inspector.
+				names = new string[name.Length];
+				for(int i=0;i<name.Length;i++){
+					names[i] = name[i];
+				}
 
-			bundleIds = new string[appid.Length];
-			for(int i=0;i<appid.Length;i++){
-				bundleIds[i] = appid[i];
-			}
+				bundleIds = new string[appid.Length];
+				for(int i=0;i<appid.Length;i++){
+					bundleIds[i] = appid[i];
+				}
 
-			imageurls =new string[imagespath.Length];			
-			for(int i=0;i<imagespath.Length;i++){
-				imageurls[i] = imagespath[i];
+				imageurls =new string[imagespath.Length];			
+				for(int i=0;i<imagespath.Length;i++){
+					imageurls[i] = imagespath[i];
+				}
 			}
 
 		}

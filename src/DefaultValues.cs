@@ -284,7 +284,7 @@ public class DefaultValues : Persistent<DefaultValues>
 			}
 			if (type == 4) 
 			{
-				values = new float[]{500, 50, 500};
+				values = new float[]{500, 500, 500};
 			}
 			break;
 		default:

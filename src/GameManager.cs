@@ -481,8 +481,13 @@ public class GameManager : Persistent<GameManager>
 	void InterstitialLoaded()
 	{
 		// This runs from the load event without creating a screen. It reuses the object stored by
-		// GetInterstitial and records the screen it covers in previousScreen, not in parentScreen.
-		previousScreen=currentScreen;
+		// GetInterstitial and records the screen it covers in parentScreen, where the back key
+		// looks. When the interstitial is already current, parentScreen is kept, as for the
+		// confirm screen.
+		if(interstitial!=currentScreen)
+		{
+			parentScreen=currentScreen;
+		}
 		currentScreen=interstitial;
 	}
 

@@ -575,6 +575,7 @@ public class GameOverScreen : MonoBehaviour
                 goMilestoneRewardText.SetActive(true);
                 tickIcon.SetActive(false);
                 rewardTitle.SetActive(true);
+                coinsIconOnReward.SetActive(true);
             }
             else
             {

@@ -193,12 +193,14 @@ public class GameServicesManager : MonoBehaviour
         }
         if (www.error == null)
         {
-            profilePicture = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = www.texture;
+            profilePicture = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         else
         {
             Debug.Log("Error downloading image: " + www.error);
         }
+        www.Dispose();
     }
 
 }

@@ -367,7 +367,7 @@ public class GarageScreen : MonoBehaviour
 		// This places the car below the world, in front of the garage camera at y = -100. Together
 		// with the 20-unit far clip, only the garage stage is in view.
 		playerVehicle.transform.position = new Vector3 (0.0f, -101.5f, 4.0f);
-		playerVehicle.transform.GetChild (0).rotation = new Quaternion (0.0f, 0.0f, 0.0f, 0.0f);
+		playerVehicle.transform.GetChild (0).rotation = Quaternion.identity;
 		playerVehicle.transform.rotation = Persistent<ObjectPool>.Instance.GetGarage ().rotation;
 		playerVehicle.GetComponent<CarController> ().enabled = false;
 		Persistent<ObjectPool>.Instance.GetGarage (playerVehicle.transform.position);

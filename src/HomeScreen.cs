@@ -190,7 +190,7 @@ public class HomeScreen : MonoBehaviour {
 		// This height must stay paired with the camera position: it puts the car 1 unit below the
 		// camera and 2 units in front of it.
 		playerVehicle.transform.position = new Vector3(0,-201,0);
-		playerVehicle.transform.GetChild(0).rotation = new Quaternion(0,0,0,0);
+		playerVehicle.transform.GetChild(0).rotation = Quaternion.identity;
 		// The garage is placed at the car's position, so moving one means moving the other.
 		garage = Persistent<ObjectPool>.Instance.GetGarage(playerVehicle.transform.position);
 		playerVehicle.transform.GetChild(0).gameObject.GetComponent<Renderer>().material.SetTexture("_Cube", garageCubeMap);

@@ -109,9 +109,8 @@ public class HudScreen : Persistent<HudScreen>
 
     public void ButtTouchedDown(GameObject go)
     {
-        // Press-down raises the listener with true. The matching false comes from the button click
-        // in ButtonClickListener, not from touch-up, so a release that does not count as a click
-        // leaves listeners holding true.
+        // Press-down raises the listener with true. The matching false comes from touch-up in
+        // ButtToucedUp, so a finger that slides off the button also ends the press.
         if (go == hudGasButton)
         {
             GasListener(true);
@@ -140,8 +139,14 @@ public class HudScreen : Persistent<HudScreen>
 
     public void ButtToucedUp(GameObject go)
     {
-        // Touch-up only clears steering. The static gas and brake flags are set on touch-down and
-        // never reset in this class.
+        // Touch-up ends a gas or brake press and clears steering. The static gas and brake flags
+        // are set on touch-down and never reset in this class.
+        if (go == hudGasButton)
+            GasListener(false);
+
+        if (go == hudBrakeButton)
+            BrakeListener(false);
+
         if (go == LeftArrow)
             left = false;
 
@@ -491,10 +496,8 @@ public class HudScreen : Persistent<HudScreen>
         // Each popup rises 10 units over 0.75 s, then HidePopUp on this object deactivates the
         // same text it moved, so the pool entry is free to reuse.
         iTween.MoveBy(overtakePopUps[current], iTween.Hash("y", 10, "time", 0.75f, "oncomplete", "HidePopUp", "oncompletetarget", this.gameObject, "oncompleteparams", overtakePopUps[current]));
-        // Only the first five pooled texts are ever reused: the index wraps from 4 back to 0, so
-        // entries 5 to 9 are created but never shown. A sixth popup inside 0.75 s restarts the
-        // oldest one mid-move.
-        if (current == 4)
+        // The index runs through every pooled text and then wraps back to 0.
+        if (current == overtakePopUps.Count - 1)
             current = 0;
         else
             current++;

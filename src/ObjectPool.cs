@@ -367,15 +367,14 @@ public class ObjectPool : Persistent<ObjectPool>
 				tempBlock.transform.position = lastBlockPos;
 			}
 		} else {
-			// On first creation after a reset, the offset below is added onto the object's
-			// position. The reset branch above assigns it instead.
+			// On first creation the layout starts from the object's position, as in the reset
+			// branch above, whatever an earlier level left in lastBlockPos.
 			if (resetBlocks) {
-				lastBlockPos = transform.position;
 				resetBlocks = false;
 			}
 			// Same backward offset as the reset branch, with 100 units per pooled block, so the
 			// initial blocks are laid out contiguously.
-			lastBlockPos += transform.position + transform.forward * (1 - (Blocks.Length * noOfBlocksToPool)) * 100;
+			lastBlockPos = transform.position + transform.forward * (1 - (Blocks.Length * noOfBlocksToPool)) * 100;
 			randContainer = new int[4]{ Blocks.Length - 2, Blocks.Length - 2, Blocks.Length - 1, Blocks.Length - 1 };
 			Queue = new Queue<Transform>[Blocks.Length];
 			for (int i = 0; i < Blocks.Length; i++) {
@@ -410,8 +409,7 @@ public class ObjectPool : Persistent<ObjectPool>
 					Persistent<DefaultValues>.Instance.trafficDistance[0],
 					Persistent<DefaultValues>.Instance.trafficDistance[1]);
 			}
-			// Each car is pushed further ahead by its index, so later cars spawn farther out and
-			// the last one enqueued is the farthest.
+			// Each car is pushed further ahead by its index, so later cars mostly spawn farther out.
 			if (i != 0)
 				fallingBack *= i;
 			Transform tempVehicle = Instantiate (trafficVehicles[i] , transform.position + transform.forward * fallingBack, transform.rotation) as Transform;
@@ -421,8 +419,9 @@ public class ObjectPool : Persistent<ObjectPool>
 			}
 			tempVehicle.gameObject.GetComponent<TrafficAI> ().Initialize ();
 			trafficVehiclesQueue.Enqueue (tempVehicle);
-			// Overwritten each iteration, so it ends up holding the last, farthest vehicle.
-			FarthestTrafficVehicle = tempVehicle;
+			// Keeps the vehicle that spawned farthest ahead.
+			if (i == 0 || tempVehicle.position.z > FarthestTrafficVehicle.position.z)
+				FarthestTrafficVehicle = tempVehicle;
 		}
 	}
 	/// <summary>
@@ -482,7 +481,7 @@ public class ObjectPool : Persistent<ObjectPool>
 	{
 		int value = 0;
 		// Picks indices until one appears at most once among the recent picks. With fewer than
-		// three prefabs this can keep retrying for a long time.
+		// three prefabs every index can appear twice, so the first pick is taken.
 		while (true) {
 			var counter = 0;
 			value = Random.Range (0, length);
@@ -491,7 +490,7 @@ public class ObjectPool : Persistent<ObjectPool>
 					counter++;
 				}
 			}
-			if (counter <= 1) {
+			if (counter <= 1 || length < 3) {
 				// Keeps the last three picks in slots 0 to 2. Slot 3 keeps its seeded value until
 				// the next reset.
 				randContainer [0] = randContainer [1];

@@ -35,7 +35,7 @@ public class Persistent<T> : MonoBehaviour where T : Component {
 	public virtual void Awake () {
 		if (instance == null) {
 			instance = this as T;
-		} else {
+		} else if (instance != this) {
 			// Destroys the entire duplicate GameObject, not only this component. Nothing here
 			// keeps the instance alive across scene loads.
 			Destroy (gameObject);

@@ -35,9 +35,10 @@ public class Preferences:MonoBehaviour{
 	public void Initialize(){
 		// carState is only appended here, never replaced. So Initialize must run after WakeUp.
 		// When progress was loaded from storage and newDefault is still 0, this adds 13 locked car
-		// slots to the end.
+		// slots to the end once, and sets newDefault.
 		if(PlayerPrefs.GetInt("newDefault")==0){
 			carState.Append("0000000000000");
+			PlayerPrefs.SetInt("newDefault",1);
 		}
 		// The "Default" flag is set here, so these defaults are written only on the first run.
 		if(PlayerPrefs.GetInt("Default")==0){

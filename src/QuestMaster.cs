@@ -650,6 +650,7 @@ public class QuestMaster : MonoBehaviour
                 questOver = true;
                 sources[3].Play();
             }
+			else quests[current].status = CarController.overtakesInWLCurr;
 			break;
 		case subType.d:
 			ShowAndHidePrompt ("Close Calls: " + CarController.overtakesInWLTotal + "/" + targetOvertakes);
@@ -892,17 +893,17 @@ public class QuestMaster : MonoBehaviour
 				retVal = string.Empty + quest.x + " Close Calls in wrong lane.";
 				break;
 			case subType.e:
-				// y is printed as given, with no unit conversion.
-				retVal = string.Empty + quest.x + " Close Calls within " + quest.y + " kms. in one race";
+				// y is in metres and printed in kms, as the distance quests are.
+				retVal = string.Empty + quest.x + " Close Calls within " + (quest.y / 1000.0f).ToString("0.0") + " kms. in one race";
 				break;
 			case subType.f:
-				retVal = string.Empty + quest.x + " Close Calls within " + quest.y + " kms.";
+				retVal = string.Empty + quest.x + " Close Calls within " + (quest.y / 1000.0f).ToString("0.0") + " kms.";
 				break;
 			case subType.g:
-				retVal = string.Empty + quest.x + " Close Calls within " + quest.y + " kms. in wrong lane in one race.";
+				retVal = string.Empty + quest.x + " Close Calls within " + (quest.y / 1000.0f).ToString("0.0") + " kms. in wrong lane in one race.";
 				break;
 			case subType.h:
-				retVal = string.Empty + quest.x + " Close Calls within " + quest.y + " kms. in wrong lane.";
+				retVal = string.Empty + quest.x + " Close Calls within " + (quest.y / 1000.0f).ToString("0.0") + " kms. in wrong lane.";
 				break;
 			case subType.i:
 				retVal = string.Empty + quest.x + " Close Calls of a specific vehicle in one race.";

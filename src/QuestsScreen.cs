@@ -74,8 +74,10 @@ public class QuestsScreen : MonoBehaviour {
 			height = skin.height;
 			createQuestsScreen ();
 		}
-		// Runs on every open so marker states follow the current quest index.
+		// Runs on every open so marker states follow the current quest index and the balance
+		// follows the shop and quest rewards.
 		SetContent (noOfQuests);
+		qsCounterText.GetComponent<Text> ().text = string.Empty + preferences.GetCoinBalance();
 		questsScreen.SetActive (true);
 		questsScreen.transform.SetAsLastSibling ();
 		return questsScreen;
@@ -197,9 +199,9 @@ public class QuestsScreen : MonoBehaviour {
 			}
 		}
 
-		// Scroll offset rests on 90 units per row: with length 10 and current index 7, pos = 90 *
-		// (7 - 4 - 5) = -180. It can be negative.
-		var pos = 90 * (currentQuestIndex - 4 - length/2);
+		// Scroll offset rests on 60 units per row: with length 10 and current index 7, pos = 60 *
+		// (7 - 4 - 5) = -120. It can be negative.
+		var pos = 60 * (currentQuestIndex - 4 - length/2);
 		content.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f,pos);
 	}
 }

@@ -9,7 +9,7 @@ public class ReLayout : MonoBehaviour
     public Vector3 multiplyPosition = new Vector3(100.0f, 1.0f, 100.0f);
 
 
-    void Update()
+    void Start()
     {
 
         Transform[] childArray =  GetComponentsInChildren<Transform>();

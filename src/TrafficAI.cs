@@ -285,8 +285,7 @@ public class TrafficAI : MonoBehaviour {
 	void ReappearVehicle (bool far) {
 		speed = maxSpeed;
 		Vector3 fallingBack = new Vector3 (0f, 0f, Mathf.Abs (transform.forward.z));
-		// An all-zero quaternion, which Unity treats as an identity rotation here.
-		transform.localRotation = new Quaternion (0, 0, 0, 0);
+		transform.localRotation = Quaternion.identity;
 		if (Persistent<DefaultValues>.Instance.mode == DefaultValues.levelmode.twoway) {
 			transform.position = CamersFollow.playerVehicle.position + fallingBack * Random.Range (Persistent<DefaultValues>.Instance.trafficDistance [0], Persistent<DefaultValues>.Instance.trafficDistance [1] + 150);
 		} else {

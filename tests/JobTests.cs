@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
@@ -254,6 +255,18 @@ public class RaceJob : RacePlay
 	}
 
 	[Fact]
+	public void AFingerSlidOffTheGasEndsThePressWhenLifted()
+	{
+		Race();
+		Do("hold GasButton", "wait 2");
+		foreach (EventTrigger.Entry entry in Player.FindButton("GasButton").GetComponent<EventTrigger>().triggers)
+			if (entry.eventID == EventTriggerType.PointerUp) entry.callback.Invoke(new BaseEventData());
+		int fast = Speed;
+		Do("wait 1");
+		Assert.True(Speed < fast);
+	}
+
+	[Fact]
 	public void ArrowButtonsSteerWhenChosenInTheSettings()
 	{
 		Home();
@@ -422,6 +435,9 @@ public class QuestJob : RacePlay
 		Assert.Contains("\"2. Upcoming quest\"", Screen);
 		Do("tap BackButton");
 		Assert.StartsWith("[HomeScreen]", Screen);
+		Find<Preferences>().SetCoinBalance(250);
+		Do("tap QuestButton");
+		Assert.Contains("<CounterBase>\n    \"250\"", Screen);
 	}
 
 	[Fact]

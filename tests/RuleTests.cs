@@ -114,6 +114,8 @@ public class UpgradeTableRules : RulePlay
 		Assert.Equal(0.0514f, Values.GetDecayRate(6, 1));
 		Values.SetTrafficDistance(5, 1);
 		Assert.Equal(400f, Values.trafficDistance.y);
+		Values.SetTrafficDistance(8, 1);
+		Assert.Equal(500f, Values.trafficDistance.y);
 	}
 
 	[Fact]
@@ -225,5 +227,48 @@ public class AchievementRules : RulePlay
 		Assert.Equal(5, PlayerPrefs.GetInt("TotalCars"));
 		Assert.Contains("achievement YOUR_ACHIEVEMENT_COLLECTOR_ID unlocked", output.ToString());
 		Assert.DoesNotContain("HOBBYIST", output.ToString());
+	}
+}
+
+public class SingletonRules : RulePlay
+{
+	class ReadsValuesOnWake : MonoBehaviour
+	{
+		void Awake() { Persistent<DefaultValues>.Instance.SetDrivingMode(0); }
+	}
+
+	[Fact]
+	public void ASingletonLookedUpBeforeItWakesIsKept()
+	{
+		GameObject go = new GameObject("Values");
+		go.SetActive(false);
+		go.AddComponent<ReadsValuesOnWake>();
+		DefaultValues values = go.AddComponent<DefaultValues>();
+		go.SetActive(true);
+		Assert.True(go && values);
+		Assert.Same(values, Persistent<DefaultValues>.Instance);
+	}
+}
+
+public class LayoutComponentRules : RulePlay
+{
+	[Fact]
+	public void ReLayoutSpreadsTheChildrenOnce()
+	{
+		GameObject parent = new GameObject("Layout");
+		GameObject child = new GameObject("Child");
+		child.transform.SetParent(parent.transform, false);
+		child.transform.position = new Vector3(1, 2, 3);
+		parent.AddComponent<ReLayout>();
+		Do("wait 0.1");
+		Assert.Equal(new[] { 100f, 2f, 300f }, new[] { child.transform.position.x, child.transform.position.y, child.transform.position.z });
+	}
+
+	[Fact]
+	public void LightmapsGetNoEmptySlot()
+	{
+		new GameObject("Lightmaps").AddComponent<LoadLightmapData>().prefab = new GameObject("Level");
+		Do("wait 0.034");
+		Assert.DoesNotContain(null, LightmapSettings.lightmaps);
 	}
 }

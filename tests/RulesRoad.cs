@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,26 @@ public class RoadBlockRules : RulePlay
 		Assert.Equal(6, Road().Length);
 		Assert.True(Until(() => Last == 300, 10));
 		Assert.NotEqual("300 2", Road().Last());
+	}
+
+	[Fact]
+	public void WithTwoBlockPrefabsTheRoadStillGrows()
+	{
+		Home();
+		Persistent<ObjectPool>.Instance.countryBlocksHigh = Persistent<ObjectPool>.Instance.countryBlocksHigh.Take(2).ToArray();
+		Race();
+		Do("hold GasButton");
+		Task<bool> grown = Task.Run(() => Until(() => Last == 200, 10));
+		Assert.True(grown.Wait(30000) && grown.Result);
+	}
+
+	[Fact]
+	public void FirstLayoutStartsFromThePoolsPosition()
+	{
+		Home();
+		Persistent<ObjectPool>.Instance.transform.position = new Vector3(0, 0, 1000);
+		Do("tap PlayButton", "tap SelectButton", "tap lsCountryLevelButton");
+		Assert.Equal(new[] { 600, 700, 800, 900, 1000, 1100 }, Road().Select(b => int.Parse(b.Split(' ')[0])));
 	}
 
 	[Fact]

@@ -99,7 +99,7 @@ namespace UnityEngine {
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		// Unit length; an all-zero quaternion (which the game writes to mean "no rotation") gives identity.
+		// Unit length; an all-zero quaternion gives identity.
 		public Quaternion normalized {
 			get {
 				float len = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
