@@ -44,7 +44,8 @@ public class MoreGamesScreen : MonoBehaviour {
 	public GameObject GetMoreGamesScreen(GUIBaseClass bc, Preferences p, SkinManager s) {
 		
 		// The first call stores the references and builds the screen, and that build fills the
-		// content. Later calls ignore the arguments and only bring the existing screen forward.
+		// content. Later calls ignore the arguments, refresh the balance and bring the existing
+		// screen forward.
 		if (moreGamesScreen == null) {
 
 			GuiBaseClass = bc;
@@ -58,6 +59,7 @@ public class MoreGamesScreen : MonoBehaviour {
 		}
 
 		SetContent ();
+		mgsCounterText.GetComponent<Text> ().text = preferences.GetCoinBalance () + "";
 
 		moreGamesScreen.SetActive (true);
 

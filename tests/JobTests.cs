@@ -502,6 +502,9 @@ public class MoreGamesJob : Play
 		Assert.Contains("[open url] https://play.google.com/store/apps/details?id=" + campaigns.bundleIds[1], output.ToString());
 		Do("tap BackButton");
 		Assert.StartsWith("[HomeScreen]", Screen);
+		Find<Preferences>().SetCoinBalance(250);
+		Do("tap MoreGamesButton");
+		Assert.Contains("<CounterBase>\n    \"250\"", Screen);
 	}
 }
 
