@@ -184,21 +184,21 @@ public class CrossPromoAssets: MonoBehaviour {
 					break;
 				}
 			}
-		}
-		else
-		for(int i=0;i<bundleIds.Length;i++){
+		} else {
+			for(int i=0;i<bundleIds.Length;i++){
 			
-			if(currentAdType == adtypes.banner){
+				if(currentAdType == adtypes.banner){
 				
-				path_to_server = bannerPath+imageurls[i];
-			}
-			if(currentAdType == adtypes.interstitial){
+					path_to_server = bannerPath+imageurls[i];
+				}
+				if(currentAdType == adtypes.interstitial){
 				
-				path_to_server = interstitialPath+imageurls[i];
-			}
-			StartCoroutine(LoadAdGraphics(mr,path_to_server,400,400));
-			break;
+					path_to_server = interstitialPath+imageurls[i];
+				}
+				StartCoroutine(LoadAdGraphics(mr,path_to_server,400,400));
+				break;
 
+			}
 		}
 
 	}
