@@ -450,7 +450,7 @@ public class CarController : MonoBehaviour {
 		// The one-time teardown below is guarded by gameOver because this runs every frame while
 		// dead.
 		GetComponent<Rigidbody> ().velocity = transform.forward * (Persistent<DefaultValues> .Instance.baseVehicleSpeed/3);
-		GetComponent<Rigidbody> ().rotation = Quaternion.Euler (0, 0, 0);
+		GetComponent<Rigidbody> ().rotation = Quaternion.identity;
 		if (!gameOver) 
 		{
 			gameOver = true;
@@ -740,16 +740,14 @@ public class CarController : MonoBehaviour {
 	{
 		// Sensitivity falls linearly from maxSensitivity at minSpeed to 2.5 at maxSpeed. It is not
 		// clamped outside that range, and maxSpeed equal to minSpeed would divide by zero.
-		float a = minSensitivity + ((maxSensitivity - minSensitivity) / (maxSpeed - minSpeed)) * (currSpeed - minSpeed);
-		return a;
+		return minSensitivity + ((maxSensitivity - minSensitivity) / (maxSpeed - minSpeed)) * (currSpeed - minSpeed);
 	}
 
 	private float CurrentBrake()
 	{
 		// Brake strength rises linearly from 0.5 at minSpeed toward the upgrade value at maxSpeed,
 		// with the same range rules as sensitivity.
-		float a = minBrakeStrength + ((maxBrakeStrength - minBrakeStrength) / (maxSpeed - minSpeed)) * (currSpeed - minSpeed);
-		return a;
+		return minBrakeStrength + ((maxBrakeStrength - minBrakeStrength) / (maxSpeed - minSpeed)) * (currSpeed - minSpeed);
 	}
 
 	public float GetTotalTimeInWrongLane()

@@ -429,7 +429,7 @@ public class GameManager : Persistent<GameManager>
 		// When the returned object is already current, as when a confirm screen is requested while
 		// one is showing, parentScreen is kept. Otherwise it would point at the confirm screen and
 		// dismissing it would leave it current.
-		if((confirmScreen==currentScreen))
+		if(confirmScreen==currentScreen)
 		{
 			return;
 		}

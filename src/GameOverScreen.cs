@@ -179,14 +179,12 @@ public class GameOverScreen : MonoBehaviour
         // player cannot leave partway through the animation.
         SetButtons(false);
 
-        // Only whether this value exists matters. updateGameOverScreen replaces it with the
-        // current quest's reward, or with 0 when the quest is not over.
-        int realBalance = master.reward;
-
         cc = Persistent<GameManager>.Instance.GetCarControllerInstance();
         // Marks the player as dead before the run's statistics are read and shown.
         cc.currentState = CarController.playerstates.PlayerDead;
-        updateGameOverScreen(cc.GetInitScore(), realBalance, CarController.overtakes, cc.GetTotalDistanceTravelled(), cc.GetTotalTimeWithTopSpeed(), cc.GetTotalTimeInWrongLane());
+        // Only whether the quest reward is passed matters. updateGameOverScreen replaces it with
+        // the current quest's reward, or with 0 when the quest is not over.
+        updateGameOverScreen(cc.GetInitScore(), master.reward, CarController.overtakes, cc.GetTotalDistanceTravelled(), cc.GetTotalTimeWithTopSpeed(), cc.GetTotalTimeInWrongLane());
         DistanceAchievmentCheck(cc.GetTotalDistanceTravelled());
         ScoreAchievmentCheck(cc.GetInitScore());
         NearMissAchievmentCheck(CarController.overtakes);

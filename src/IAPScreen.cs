@@ -242,7 +242,7 @@ public class IAPScreen : MonoBehaviour
             new Vector2(300, 50), new Vector3(225, 0, 0), GUIBaseClass.textalign.Left, 25, skin.white);
 
 /* YELLOW IMAGE */
-        GameObject yellowCoin = GuiBaseClass.CreateSprite("Yellow Image", counterBase.transform, @GUIBaseClass.alignment.MiddleRight,
+        GameObject yellowCoin = GuiBaseClass.CreateSprite("Yellow Image", counterBase.transform, GUIBaseClass.alignment.MiddleRight,
             new Vector2(60, 60),
             new Vector3(-30, 0, 0), skin.white);
 

@@ -201,9 +201,8 @@ public class LevelModeScreen : MonoBehaviour
 
 								// The cost is subtracted from the stored balance. For example, 500
 								// coins with a cost of 200 leaves 300.
-								int tempCBalance = preferences.GetCoinBalance ();
 								//Decrease Coins by unlock cost
-								preferences.SetCoinBalance (tempCBalance - Persistent<DefaultValues>.Instance.modeUnlockCost);
+								preferences.SetCoinBalance (preferences.GetCoinBalance () - Persistent<DefaultValues>.Instance.modeUnlockCost);
 								//unlock Mode
 								preferences.SetModeUnlockState (i, true);
 								//Set Coin Count

@@ -8,10 +8,10 @@ public class LoadLightmapData : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        GameObject instantiatedObject = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        Instantiate(prefab, Vector3.zero, Quaternion.identity);
         LightmapData[] lightmapData=new LightmapData[1];
         lightmapData[0]=new LightmapData();
-        lightmapData[0].lightmapFar = (Texture2D)Resources.Load("LightMaps/Level_" + level_name + "/LightingData", typeof(Texture2D)) as Texture2D;
+        lightmapData[0].lightmapFar = Resources.Load("LightMaps/Level_" + level_name + "/LightingData", typeof(Texture2D)) as Texture2D;
         LightmapSettings.lightmaps = lightmapData;
         
     }

@@ -225,7 +225,7 @@ public class ObjectPool : Persistent<ObjectPool>
 		}
 		playerVehiclesList = new List<Transform> ();
 		for (int i = 0; i < playerVehicles.Length; i++) {
-			Transform tempVehicle = Instantiate (playerVehicles [i]) as Transform;
+			Transform tempVehicle = Instantiate (playerVehicles [i]);
 			tempVehicle.gameObject.SetActive (false);
 			playerVehiclesList.Add (tempVehicle);
 		}
@@ -240,7 +240,7 @@ public class ObjectPool : Persistent<ObjectPool>
 		}
 		backGroundsList = new List<Transform> ();
 		for (int i = 0; i < Backgrounds.Length; i++) {
-			Transform tempVehicle = Instantiate (Backgrounds [i]) as Transform;
+			Transform tempVehicle = Instantiate (Backgrounds [i]);
 			tempVehicle.gameObject.SetActive (false);
 			backGroundsList.Add (tempVehicle);
 		}
@@ -412,7 +412,7 @@ public class ObjectPool : Persistent<ObjectPool>
 			// Each car is pushed further ahead by its index, so later cars mostly spawn farther out.
 			if (i != 0)
 				fallingBack *= i;
-			Transform tempVehicle = Instantiate (trafficVehicles[i] , transform.position + transform.forward * fallingBack, transform.rotation) as Transform;
+			Transform tempVehicle = Instantiate (trafficVehicles[i] , transform.position + transform.forward * fallingBack, transform.rotation);
 			// Prefabs without TrafficAI get one added, so every pooled car can be refreshed.
 			if (tempVehicle.gameObject.GetComponents<TrafficAI> ().Length == 0) {
 				tempVehicle.gameObject.AddComponent<TrafficAI> ();
@@ -509,7 +509,7 @@ public class ObjectPool : Persistent<ObjectPool>
 	public Transform GetGarage (Vector3 position)
 	{
 		if (garageGO == null) {
-			garageGO = Instantiate (garage, position, Quaternion.identity) as Transform;
+			garageGO = Instantiate (garage, position, Quaternion.identity);
 		} else {
 			garageGO.position = position;
 		}

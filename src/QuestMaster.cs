@@ -545,7 +545,7 @@ public class QuestMaster : MonoBehaviour
 			if (CarController.elapsedTime >= targetTime) 
 			{
                 questOver = true;
-                sources[3].Play();;
+                sources[3].Play();
             }
 			else quests[current].status = CarController.elapsedTime;
 			break;

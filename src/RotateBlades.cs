@@ -19,7 +19,7 @@ public class RotateBlades : MonoBehaviour {
 	void Start () {
 		// Int overload of Range, so the speed is 2, 3 or 4 degrees per frame and depends on frame
 		// rate.
-		rotSpeed = new Vector3 (0f, 0f, (float)(UnityEngine.Random.Range (2 , 5)));
+		rotSpeed = new Vector3 (0f, 0f, UnityEngine.Random.Range (2 , 5));
 	}
 	/// <summary>
 	/// Update this instance.

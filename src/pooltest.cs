@@ -15,7 +15,7 @@ public class pooltest : MonoBehaviour {
 		trafficVehiclesQueue = new Queue<Transform> ();
 		for (int i = 0; i < trafficVehicles.Length; i++) {
 			float offset = Persistent<DefaultValues>.Instance.reappearDistance/4 + (i) * (Persistent<DefaultValues>.Instance.reappearDistance/10);
-			trafficVehiclesQueue.Enqueue ((Transform)Instantiate (trafficVehicles [i], transform.position + transform.forward * offset, transform.rotation));	
+			trafficVehiclesQueue.Enqueue (Instantiate (trafficVehicles [i], transform.position + transform.forward * offset, transform.rotation));	
 		}
 	}
 }
