@@ -267,7 +267,7 @@ public class ConfirmationScreen : MonoBehaviour {
 		                                 new Vector3(200,-85,0),skin.black);						// create yes button
 
 		// YES label, centred on the Yes button.
-		noText = guiBase.CreateText("YES",yesButton.transform,skin.font[1],GUIBaseClass.alignment.MiddleCenter,new Vector2(220,60),new Vector3(0,0,0),
+		yesText = guiBase.CreateText("YES",yesButton.transform,skin.font[1],GUIBaseClass.alignment.MiddleCenter,new Vector2(220,60),new Vector3(0,0,0),
 		                            GUIBaseClass.textalign.Middle,35,skin.white);
 
 		// Local position and scale are reset so the panel lines up with its parent.

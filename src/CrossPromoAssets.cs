@@ -211,11 +211,11 @@ public class CrossPromoAssets: MonoBehaviour {
 
 		Debug.Log("type:" + serverUrl + "type=" + type);
 
-		WWW GetScoresAttempt = new WWW(serverUrl + "type=" + type + "&hash=" + hash);
+		WWW adDataRequest = new WWW(serverUrl + "type=" + type + "&hash=" + hash);
 
-		yield return GetScoresAttempt;
+		yield return adDataRequest;
 
-		if (GetScoresAttempt.error != null) {
+		if (adDataRequest.error != null) {
 
 			Debug.Log ("server is not reachable");
 
@@ -223,7 +223,7 @@ public class CrossPromoAssets: MonoBehaviour {
 
 			// Expects three lines: names, bundle ids and image paths, each split by tabs. Blank
 			// lines are dropped. With fewer than three lines the Inspector values stay.
-			string[] textlist = GetScoresAttempt.text.Split (new string[]{"\n"}, StringSplitOptions.RemoveEmptyEntries);
+			string[] textlist = adDataRequest.text.Split (new string[]{"\n"}, StringSplitOptions.RemoveEmptyEntries);
 			if (textlist.Length >= 3) {
 			
 				string[] name = textlist[0].Split (new string[]{"\t"}, StringSplitOptions.RemoveEmptyEntries);
@@ -251,8 +251,8 @@ public class CrossPromoAssets: MonoBehaviour {
 		}
 
 		// Dispose frees the request whether it failed or succeeded.
-		GetScoresAttempt.Dispose();
-		GetScoresAttempt = null;
+		adDataRequest.Dispose();
+		adDataRequest = null;
 
 	}
 
@@ -330,8 +330,8 @@ public class CrossPromoAssets: MonoBehaviour {
 	public string GetDeviceID(){
 		
 		// Reads the Android secure setting through JNI, so this only works on an Android device.
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
 		AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
 		string deviceId = secure.CallStatic<string>("getString", contentResolver, "android_id");
@@ -343,8 +343,8 @@ public class CrossPromoAssets: MonoBehaviour {
 	/// </summary>
 	bool GetInstalledGames(string bundleID){
 		
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 		
 		AndroidJavaObject launchIntent = null;

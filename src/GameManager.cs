@@ -423,9 +423,9 @@ public class GameManager : Persistent<GameManager>
 		currentScreen=gameOverScreen;
 	}
 
-	public void GetConfiramtionScreen(int i,GameObject x,int carC=0)
+	public void GetConfiramtionScreen(int i,GameObject go,int carCost=0)
 	{
-		confirmScreen=GetComponent<ConfirmationScreen>().GetConfirmScreen(GuiBaseClass,skin,i,x,carC);
+		confirmScreen=GetComponent<ConfirmationScreen>().GetConfirmScreen(GuiBaseClass,skin,i,go,carCost);
 		// When the returned object is already current, as when a confirm screen is requested while
 		// one is showing, parentScreen is kept. Otherwise it would point at the confirm screen and
 		// dismissing it would leave it current.

@@ -28,7 +28,7 @@ public class GameOverScreen : MonoBehaviour
     GameObject goTSValue, goTSCoin, goWLValue, goWLCoin;
     GameObject goTotalCoins;
     GameObject goTotalScore;
-    GameObject goHishScore;
+    GameObject goHighScore;
     GameObject rewardTitle;
     GameObject goMilestoneQuestText;
     GameObject goMilestoneStatusText, goMilestoneRewardText;
@@ -240,7 +240,7 @@ public class GameOverScreen : MonoBehaviour
 
         GuiBaseClass.CreateText("Score", gameOverScreen.transform, skin.font[0], GUIBaseClass.alignment.TopCenter, new Vector2(300, 200), new Vector3(0, -50, 0), null, 40, skin.white);
         goTotalScore = GuiBaseClass.CreateText("8888", gameOverScreen.transform, skin.font[0], GUIBaseClass.alignment.TopCenter, new Vector2(600, 200), new Vector3(0, -125, 0), null, 120, skin.green);
-        goHishScore = GuiBaseClass.CreateText( "Best: ", gameOverScreen.transform, skin.font[0], GUIBaseClass.alignment.TopCenter, new Vector2(300, 200), new Vector3(0, -200, 0), null, 30, skin.white);
+        goHighScore = GuiBaseClass.CreateText( "Best: ", gameOverScreen.transform, skin.font[0], GUIBaseClass.alignment.TopCenter, new Vector2(300, 200), new Vector3(0, -200, 0), null, 30, skin.white);
 
 
         MilestoneBase = GuiBaseClass.CreateSprite("MilestoneBase", gameOverScreen.transform, GUIBaseClass.alignment.MiddleStretch, new Vector2(0, 125), new Vector3(-1500, 100, 0), skin.orange);
@@ -304,8 +304,8 @@ public class GameOverScreen : MonoBehaviour
         GameObject wlBase3 = GuiBaseClass.CreateSprite( "WrongLaneBase3", statBase.transform, GUIBaseClass.alignment.TopCenter, new Vector2(width / 2.5f + 20, 45), new Vector3(width / 3f + 10, -225, 0), skin.white);
         wlBase3.GetComponent<Image>().sprite = skin.grad5;
 
-        GameObject tsBase = GuiBaseClass.CreateSprite( "TotalScore", statBase.transform, GUIBaseClass.alignment.TopStretch, new Vector2(0, 45), new Vector3(0, -275, 0), skin.white);
-        tsBase.GetComponent<Image>().sprite = skin.grad1;
+        GameObject totalScoreBase = GuiBaseClass.CreateSprite( "TotalScore", statBase.transform, GUIBaseClass.alignment.TopStretch, new Vector2(0, 45), new Vector3(0, -275, 0), skin.white);
+        totalScoreBase.GetComponent<Image>().sprite = skin.grad1;
 
 		//Quest bonus
 		GuiBaseClass.CreateText( "Quest Bonus", mBase1.transform, skin.font[0], GUIBaseClass.alignment.MiddleRight, new Vector2(300, 50), new Vector3(-200, 0, 0), GUIBaseClass.textalign.Right, 25, skin.white);
@@ -356,9 +356,9 @@ public class GameOverScreen : MonoBehaviour
 
 
 		//Total Score
-		GuiBaseClass.CreateText( "Total coins:", tsBase.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 50), new Vector3(-100, 0, 0), GUIBaseClass.textalign.Right, 40, skin.white);
-		goTotalCoins = GuiBaseClass.CreateText( "+250", tsBase.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(200, 50), new Vector3(100, 0, 0), GUIBaseClass.textalign.Right, 40, skin.yellow);
-		GuiBaseClass.CreateImage( "Coins", tsBase.transform, skin.coins, GUIBaseClass.alignment.MiddleCenter, new Vector2(35, 35), new Vector3(225, 0, 0));
+		GuiBaseClass.CreateText( "Total coins:", totalScoreBase.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 50), new Vector3(-100, 0, 0), GUIBaseClass.textalign.Right, 40, skin.white);
+		goTotalCoins = GuiBaseClass.CreateText( "+250", totalScoreBase.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(200, 50), new Vector3(100, 0, 0), GUIBaseClass.textalign.Right, 40, skin.yellow);
+		GuiBaseClass.CreateImage( "Coins", totalScoreBase.transform, skin.coins, GUIBaseClass.alignment.MiddleCenter, new Vector2(35, 35), new Vector3(225, 0, 0));
 
 
 
@@ -522,11 +522,11 @@ public class GameOverScreen : MonoBehaviour
                     gsm.TwoWayHighScore(initScore);
                     break;
             }
-            goHishScore.GetComponent<UnityEngine.UI.Text>().text = "New Best: " + initScore;
+            goHighScore.GetComponent<UnityEngine.UI.Text>().text = "New Best: " + initScore;
         }
         else
         {
-            goHishScore.GetComponent<UnityEngine.UI.Text>().text = "Best: " + preferences.GetHighScore().ToString();
+            goHighScore.GetComponent<UnityEngine.UI.Text>().text = "Best: " + preferences.GetHighScore().ToString();
         }
 
         // The coins are saved right away, whether or not the player goes on to watch the

@@ -507,14 +507,14 @@ public class GarageScreen : MonoBehaviour
 
 		GuiBaseClass.CreateText ("Handling", handlingBase.transform, skin.font [1], GUIBaseClass.alignment.MiddleLeft, new Vector2 (150, 60), new Vector3 (-50.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Left, 25, skin.white);
 
-		GameObject bradkingBase = GuiBaseClass.CreateSprite ("BrakingBase", garageScreen.transform, GUIBaseClass.alignment.TopLeft, new Vector2 (300.0f, 20.0f), new Vector3 (300.0f, -185f, 0.0f), skin.transWhite);
-		gsBrakingMax = GuiBaseClass.CreateSprite ("HandlingMax", bradkingBase.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (300.0f, 20.0f), new Vector3 (0.0f, 0.0f, 0.0f), skin.blue2);
+		GameObject brakingBase = GuiBaseClass.CreateSprite ("BrakingBase", garageScreen.transform, GUIBaseClass.alignment.TopLeft, new Vector2 (300.0f, 20.0f), new Vector3 (300.0f, -185f, 0.0f), skin.transWhite);
+		gsBrakingMax = GuiBaseClass.CreateSprite ("HandlingMax", brakingBase.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (300.0f, 20.0f), new Vector3 (0.0f, 0.0f, 0.0f), skin.blue2);
 		gsBrakingMax.GetComponent<RectTransform> ().pivot = new Vector2 (0.0f, 0.5f);
 
-		gsBrakingMin = GuiBaseClass.CreateSprite ("HandlingMin", bradkingBase.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (300.0f, 20.0f), new Vector3 (0.0f, 0.0f, 0.0f), skin.blue);
+		gsBrakingMin = GuiBaseClass.CreateSprite ("HandlingMin", brakingBase.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (300.0f, 20.0f), new Vector3 (0.0f, 0.0f, 0.0f), skin.blue);
 		gsBrakingMin.GetComponent<RectTransform> ().pivot = new Vector2 (0.0f, 0.5f);
 
-		GuiBaseClass.CreateText ("Braking", bradkingBase.transform, skin.font [1], GUIBaseClass.alignment.MiddleLeft, new Vector2 (150, 60), new Vector3 (-50.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Left, 25, skin.white);
+		GuiBaseClass.CreateText ("Braking", brakingBase.transform, skin.font [1], GUIBaseClass.alignment.MiddleLeft, new Vector2 (150, 60), new Vector3 (-50.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Left, 25, skin.white);
 
 		gsForwardSelectionButton = GuiBaseClass.CreateButton ("ForwardSelection", garageScreen.transform, GUIBaseClass.alignment.MiddleRight, new Vector2 (150.0f, 150.0f), new Vector3 (-125.0f, 0.0f, 0.0f), skin.white);
 		gsForwardSelectionButton.GetComponent<Image> ().sprite = skin.carSelection;

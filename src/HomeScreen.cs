@@ -165,20 +165,20 @@ public class HomeScreen : MonoBehaviour {
 	}
 	void CreateHomeScreenCamera(){
 		homeScreenCamera = new GameObject("HomeScreenCamera");
-		Camera CT = homeScreenCamera.AddComponent<Camera>();
+		Camera camera = homeScreenCamera.AddComponent<Camera>();
         homeScreenCamera.AddComponent<GUILayer>();
 		homeScreenCamera.AddComponent<FlareLayer>();
 		// The camera clears depth only, and depth -1 draws it before cameras at the default depth
 		// 0, so the canvas renders over the car.
-		CT.clearFlags = CameraClearFlags.Depth;
-    	CT.depth = -1;
-    	CT.farClipPlane = 20;
+		camera.clearFlags = CameraClearFlags.Depth;
+    	camera.depth = -1;
+    	camera.farClipPlane = 20;
 		// The garage scene sits far below the menu at y = -200 so it stays out of other views. The
 		// camera is 2 units behind and 1 unit above the car at (0,-201,0) and tilts 15 degrees
 		// down to frame it. The far clip of 20 keeps distant scenery out.
-		CT.transform.position = new Vector3(1,-200,-2);
-    	CT.transform.localScale = new Vector3(1,1,1);
-		CT.transform.Rotate(new Vector3(15,0,0));
+		camera.transform.position = new Vector3(1,-200,-2);
+    	camera.transform.localScale = new Vector3(1,1,1);
+		camera.transform.Rotate(new Vector3(15,0,0));
 	}
 
 	void GetVehicleFromObjectPool(int i){

@@ -325,8 +325,8 @@ public class HudScreen : Persistent<HudScreen>
 
         //speedo Info bg
         GameObject bg1 = GuiBaseClass.CreateSprite("SpeedometerBG", hudScreen.transform, GUIBaseClass.alignment.TopRight, new Vector2(250, 60), new Vector3(-125, -40, 0), skin.semi);
-        GameObject speecIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", bg1.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
-        GuiBaseClass.CreateImage("SpeedoIcon", speecIconBG.transform, skin.speedometer, GUIBaseClass.alignment.MiddleRight, new Vector2(40, 40), new Vector3(-27.5f, 0, 0));
+        GameObject speedIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", bg1.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
+        GuiBaseClass.CreateImage("SpeedoIcon", speedIconBG.transform, skin.speedometer, GUIBaseClass.alignment.MiddleRight, new Vector2(40, 40), new Vector3(-27.5f, 0, 0));
         SpeedInfo = GuiBaseClass.CreateText(string.Empty, bg1.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 60), new Vector3(-20, 0, 0), GUIBaseClass.textalign.Middle, 38, skin.white);
 
         //Distance info bg

@@ -303,9 +303,7 @@ public class IAPScreen : MonoBehaviour
 
         iapPack2Cost.GetComponent<Image>().sprite = skin.grad3;
 
-        // The text reference is reassigned for each card, so after the build it points to the last
-        // price label created.
-        iapPack1CostText = GuiBaseClass.CreateText("$3.99 Buy!", iapPack2Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
+        iapPack2CostText = GuiBaseClass.CreateText("$3.99 Buy!", iapPack2Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
         new Vector2(300, 50), new Vector3(0, 0, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
         //Items
         iapPack2ItemsText = GuiBaseClass.CreateText("300,000", iapPack2.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
@@ -334,7 +332,7 @@ public class IAPScreen : MonoBehaviour
 
         iapPack3Cost.GetComponent<Image>().sprite = skin.grad3;
 
-        iapPack1CostText = GuiBaseClass.CreateText("$6.99 Buy!", iapPack3Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
+        iapPack3CostText = GuiBaseClass.CreateText("$6.99 Buy!", iapPack3Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
         new Vector2(300, 50), new Vector3(0, 0, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
         //Items
         iapPack3ItemsText = GuiBaseClass.CreateText("500,000", iapPack3.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
@@ -363,7 +361,7 @@ public class IAPScreen : MonoBehaviour
 
         iapPack4Cost.GetComponent<Image>().sprite = skin.grad3;
 
-        iapPack1CostText = GuiBaseClass.CreateText("$0.99 Buy!", iapPack4Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
+        iapPack4CostText = GuiBaseClass.CreateText("$0.99 Buy!", iapPack4Cost.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter,
         new Vector2(300, 50), new Vector3(0, 0, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
 
 /* BACK BUTTON */

@@ -131,11 +131,11 @@ public class InAppManager : MonoBehaviour {
         {
             if (PayloadSkus[i] == productId)
             {
-                int b = prefs.GetCoinBalance();
-                b += coinValues[i];
-				prefs.SetCoinBalance(b);
+                int balance = prefs.GetCoinBalance();
+                balance += coinValues[i];
+				prefs.SetCoinBalance(balance);
                 MessageListener(string.Empty + coinValues[i] + " coins credited to your inventory.");
-                CreditListener(b);
+                CreditListener(balance);
                 break;
             }
         }

@@ -28,10 +28,10 @@ public class LevelModeScreen : MonoBehaviour
 				private GameObject lmRaceButton;
 				private GameObject lmWelcomeMessage;
 				private GameObject lmCounterText; 
-				private GameObject lmUnTWlockCost;
+				private GameObject lmTWUnlockCost;
 				private GameObject lmTMUnlockCost;
 				private GameObject counterBase;
-				private GameObject lmUnTWlockButtonText;
+				private GameObject lmTWUnlockButtonText;
 				private GameObject costTWCoinImage;
 
 				public delegate void OnGameStateEvents ();
@@ -143,8 +143,8 @@ public class LevelModeScreen : MonoBehaviour
 				private void CheckModeUnlock (int i)
 				{
 								if (preferences.GetModeUnlockState (i) && i == 1) {
-												lmUnTWlockCost.SetActive (false);
-												lmUnTWlockButtonText.SetActive (false);
+												lmTWUnlockCost.SetActive (false);
+												lmTWUnlockButtonText.SetActive (false);
 												lmTWUnlockButton.SetActive (false);
 												costTWCoinImage.SetActive (false);
 												lmTwoWayModeSprite.GetComponent<UnityEngine.UI.Image> ().sprite = skin.twoWayActive;
@@ -211,8 +211,8 @@ public class LevelModeScreen : MonoBehaviour
 								// These are the same visual changes CheckModeUnlock makes for mode
 								// 1.
 								if (i == 1) {
-												lmUnTWlockCost.SetActive (false);
-												lmUnTWlockButtonText.SetActive (false);
+												lmTWUnlockCost.SetActive (false);
+												lmTWUnlockButtonText.SetActive (false);
 												lmTWUnlockButton.SetActive (false);
 												costTWCoinImage.SetActive (false);
 												

@@ -25,7 +25,7 @@ public class LevelSelectionScreen : MonoBehaviour
     private GameObject lsCLUnlockCost;
     private GameObject lsBeachLevel;
     private GameObject lsBeachLevelSprite;
-    private GameObject lsDLUnTWlockCost;
+    private GameObject lsDLUnlockCost;
     private GameObject lsDLUnlockButtonText;
     private GameObject lsCLUnlockButtonText;
     private GameObject lsBeachLevelButton;
@@ -34,7 +34,6 @@ public class LevelSelectionScreen : MonoBehaviour
     private GameObject lsCityLevelButton;
     private GameObject costCLCoinImage;
     private GameObject counterBase;
-    private GameObject lsCLUnTWlockCost;
     private GameObject lockOverlay;
 
     //Level Selection Screen Events
@@ -124,7 +123,7 @@ public class LevelSelectionScreen : MonoBehaviour
         // only the flag and the balance change.
         if (i == 1)
         {
-            lsCLUnTWlockCost.SetActive(false);
+            lsCLUnlockCost.SetActive(false);
             lsCLUnlockButtonText.SetActive(false);
             lsCLUnlockButton.SetActive(false);
             costCLCoinImage.SetActive(false);
@@ -189,7 +188,7 @@ public class LevelSelectionScreen : MonoBehaviour
     {
         if (preferences.GetLevelUnlockState(i))
         {
-            lsCLUnTWlockCost.SetActive(false);
+            lsCLUnlockCost.SetActive(false);
             lsCLUnlockButtonText.SetActive(false);
             lsCLUnlockButton.SetActive(false);
             costCLCoinImage.SetActive(false);
@@ -301,7 +300,7 @@ public class LevelSelectionScreen : MonoBehaviour
         lsCLUnlockButtonText = GuiBaseClass.CreateText("Unlock Now", lsCLUnlockButton.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(300f, 50f), new Vector3(0f, 0f, 0f), GUIBaseClass.textalign.Middle, 25, skin.black);
         // The cost label and coin icon are children of the unlock button at y = 100, above it, so
         // hiding the button alone would also hide them.
-        lsCLUnTWlockCost =GuiBaseClass.CreateText(""+ Persistent<DefaultValues>.Instance.levelUnlockCost, lsCLUnlockButton.transform, skin.font[1], GUIBaseClass.alignment.BottomCenter, new Vector2(300f, 50f), new Vector3(-10f, 100f, 0f), GUIBaseClass.textalign.Middle, 35, skin.white);
+        lsCLUnlockCost =GuiBaseClass.CreateText(""+ Persistent<DefaultValues>.Instance.levelUnlockCost, lsCLUnlockButton.transform, skin.font[1], GUIBaseClass.alignment.BottomCenter, new Vector2(300f, 50f), new Vector3(-10f, 100f, 0f), GUIBaseClass.textalign.Middle, 35, skin.white);
         costCLCoinImage = GuiBaseClass.CreateSprite("CoinImage", lsCLUnlockButton.transform, GUIBaseClass.alignment.BottomCenter, new Vector2(30f, 30f), new Vector3(60, 100, 0));
         costCLCoinImage.GetComponent<Image>().sprite = skin.coins;
 

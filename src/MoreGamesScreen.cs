@@ -99,8 +99,8 @@ public class MoreGamesScreen : MonoBehaviour {
 
 		// The mask clips scrolled entries to the scroll view's 1000 by 600 area, and its own grey
 		// graphic is hidden.
-		Mask sv = scrollView.AddComponent<Mask> ();
-		sv.showMaskGraphic = false;
+		Mask mask = scrollView.AddComponent<Mask> ();
+		mask.showMaskGraphic = false;
 
 		content = GuiBaseClass.CreateScrollableContent("content", scrollView, GUIBaseClass.alignment.TopCenter, new Vector2(w, h));
 		SetContent ();

@@ -240,9 +240,9 @@ public class ObjectPool : Persistent<ObjectPool>
 		}
 		backGroundsList = new List<Transform> ();
 		for (int i = 0; i < Backgrounds.Length; i++) {
-			Transform tempVehicle = Instantiate (Backgrounds [i]);
-			tempVehicle.gameObject.SetActive (false);
-			backGroundsList.Add (tempVehicle);
+			Transform tempBackground = Instantiate (Backgrounds [i]);
+			tempBackground.gameObject.SetActive (false);
+			backGroundsList.Add (tempBackground);
 		}
 	}
 	/// <summary>

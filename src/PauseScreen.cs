@@ -12,7 +12,7 @@ public class PauseScreen : Persistent<PauseScreen>
 	private CarController carC;
 	private GameObject pauseScreen;
 	private GameObject pauseWindowBG;
-	private GameObject pauseWQindowHeader;
+	private GameObject pauseWindowHeader;
 	private GameObject pwHeaderText;
 	private GameObject pwCurrScoreBG;
 	private GameObject pwCurrScoreText;
@@ -254,7 +254,7 @@ public class PauseScreen : Persistent<PauseScreen>
 		pauseWindowBG.GetComponent<Image>().type = Image.Type.Tiled;
 		
 		//---pause Window header---
-		pauseWQindowHeader = guiBaseClass.CreateImage(
+		pauseWindowHeader = guiBaseClass.CreateImage(
 			"Header",
 			pauseWindowBG.transform,
 			skin.grad2,
@@ -265,7 +265,7 @@ public class PauseScreen : Persistent<PauseScreen>
 		//---pause window header Text---
 		pwHeaderText = guiBaseClass.CreateText(
 			"Pause",
-			pauseWQindowHeader.transform,
+			pauseWindowHeader.transform,
 			skin.font[0],
 			GUIBaseClass.alignment.MiddleCenter,
 			new Vector2(300,150),

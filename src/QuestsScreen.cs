@@ -94,13 +94,13 @@ public class QuestsScreen : MonoBehaviour {
 
 		GuiBaseClass.CreateImage ("Background", questsScreen.transform, skin.grad4, GUIBaseClass.alignment.MiddleCenter, new Vector2 (scrollBarWidth, scrollBarHeight), new Vector3 (0f, 30f, 0f));
 
-		GameObject qsHEader = GuiBaseClass.CreateImage ("Header", questsScreen.transform, skin.grad5, GUIBaseClass.alignment.TopStretch, new Vector2 (0f, 60f), new Vector3 (0f, -30f, 0f));
+		GameObject qsHeader = GuiBaseClass.CreateImage ("Header", questsScreen.transform, skin.grad5, GUIBaseClass.alignment.TopStretch, new Vector2 (0f, 60f), new Vector3 (0f, -30f, 0f));
 
-		qsPlayerImage = GuiBaseClass.CreateSprite ("PlayerImage", qsHEader.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (60f, 60f), new Vector3 (50f, 0f, 0f));
+		qsPlayerImage = GuiBaseClass.CreateSprite ("PlayerImage", qsHeader.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (60f, 60f), new Vector3 (50f, 0f, 0f));
 		qsPlayerImage.GetComponent<Image> ().sprite = skin.guest;
 
-		qsWelcomeMessage = GuiBaseClass.CreateText ("Welcome! Guest", qsHEader.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (300f, 50f), new Vector3 (250f, 0f, 0f), GUIBaseClass.textalign.Left, 25, skin.white);
-		counterBase = GuiBaseClass.CreateButton ("CounterBase", qsHEader.transform, GUIBaseClass.alignment.MiddleRight, new Vector2 (250f, 60f), new Vector3 (-125f, 0f, 0f));
+		qsWelcomeMessage = GuiBaseClass.CreateText ("Welcome! Guest", qsHeader.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (300f, 50f), new Vector3 (250f, 0f, 0f), GUIBaseClass.textalign.Left, 25, skin.white);
+		counterBase = GuiBaseClass.CreateButton ("CounterBase", qsHeader.transform, GUIBaseClass.alignment.MiddleRight, new Vector2 (250f, 60f), new Vector3 (-125f, 0f, 0f));
 		counterBase.GetComponent<Image> ().sprite = skin.topBar;
 		GameObject qsCounterIcon = GuiBaseClass.CreateSprite ("CoinImage", counterBase.transform, GUIBaseClass.alignment.MiddleLeft, new Vector2 (30f, 30f), new Vector3 (40f, 0f, 0f));
 		qsCounterIcon.GetComponent<Image> ().sprite = skin.coins;
@@ -143,14 +143,14 @@ public class QuestsScreen : MonoBehaviour {
 				string questNo = (i + 1).ToString () + ". " + master.ResolveQuestStatement (allQuests [i]);
 				int questReward = allQuests[i].reward;
 
-				GameObject mailMessage = GuiBaseClass.CreateImage ("Quest" + i, content.transform, skin.grad5, GUIBaseClass.alignment.MiddleCenter, new Vector2 (0f, 0f), new Vector3 (0f, 0f, 0f));
-				GameObject message = GuiBaseClass.CreateText (string.Empty + questNo, mailMessage.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (800f, 50f), new Vector3 (405f, 0f, 0f), GUIBaseClass.textalign.Left, 35, skin.white);
-				GameObject reward = GuiBaseClass.CreateText (string.Empty + questReward, mailMessage.transform, skin.font [0], GUIBaseClass.alignment.MiddleRight, new Vector2 (200f, 50f), new Vector3 (-100f, 0f), GUIBaseClass.textalign.Middle, 35, skin.white);
-				GameObject coinIconMarker = GuiBaseClass.CreateImage ("Coins", mailMessage.transform, skin.coins, GUIBaseClass.alignment.MiddleRight, new Vector2 (50f, 50f), new Vector3 (-30f, 0f, 0f));
-				GameObject completedMarker = GuiBaseClass.CreateImage ("Coins", mailMessage.transform, skin.missionComplete, GUIBaseClass.alignment.MiddleRight, new Vector2 (55.5f, 50f), new Vector3 (-50f, 0f, 0f));
+				GameObject questBase = GuiBaseClass.CreateImage ("Quest" + i, content.transform, skin.grad5, GUIBaseClass.alignment.MiddleCenter, new Vector2 (0f, 0f), new Vector3 (0f, 0f, 0f));
+				GameObject message = GuiBaseClass.CreateText (string.Empty + questNo, questBase.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (800f, 50f), new Vector3 (405f, 0f, 0f), GUIBaseClass.textalign.Left, 35, skin.white);
+				GameObject reward = GuiBaseClass.CreateText (string.Empty + questReward, questBase.transform, skin.font [0], GUIBaseClass.alignment.MiddleRight, new Vector2 (200f, 50f), new Vector3 (-100f, 0f), GUIBaseClass.textalign.Middle, 35, skin.white);
+				GameObject coinIconMarker = GuiBaseClass.CreateImage ("Coins", questBase.transform, skin.coins, GUIBaseClass.alignment.MiddleRight, new Vector2 (50f, 50f), new Vector3 (-30f, 0f, 0f));
+				GameObject completedMarker = GuiBaseClass.CreateImage ("Coins", questBase.transform, skin.missionComplete, GUIBaseClass.alignment.MiddleRight, new Vector2 (55.5f, 50f), new Vector3 (-50f, 0f, 0f));
 
 				// Row height is 60 (40 plus 20 spacing).
-				GuiBaseClass.MakeItemScrollable (mailMessage, 40 + 20);
+				GuiBaseClass.MakeItemScrollable (questBase, 40 + 20);
 				// Finished quests hide the reward and coin icon and show the completed marker
 				// instead.
 				if(i < currentQuestIndex){

@@ -581,13 +581,13 @@ public class SettingScreen : MonoBehaviour
 
         // Only 0 and 1 set the buttons here. Any other stored value leaves them at their default
         // interactability.
-        int s = preferences.GetQualityType();
-        if (s == 1)
+        int quality = preferences.GetQualityType();
+        if (quality == 1)
         {
             settQualityLeftButton.GetComponent<Button>().interactable = false;
             settQualityRightButton.GetComponent<Button>().interactable = true;
         }
-        else if (s == 0)
+        else if (quality == 0)
         {
             settQualityLeftButton.GetComponent<Button>().interactable = true;
             settQualityRightButton.GetComponent<Button>().interactable = false;

@@ -291,11 +291,11 @@ public class TrafficAI : MonoBehaviour {
 		} else {
 			transform.position = CamersFollow.playerVehicle.position + fallingBack * Random.Range (Persistent<DefaultValues>.Instance.trafficDistance [0], Persistent<DefaultValues>.Instance.trafficDistance [1]);
 		}
-		var temp = Persistent<ObjectPool>.Instance.FarthestTrafficVehicle;
+		var previousFarthest = Persistent<ObjectPool>.Instance.FarthestTrafficVehicle;
 		Persistent<ObjectPool>.Instance.FarthestTrafficVehicle = this.gameObject.transform;
 		// Keeps at least 20 units between this car and the previous farthest car to avoid stacking
 		// on respawn.
-		if (transform.position.z < temp.position.z + 20) {
+		if (transform.position.z < previousFarthest.position.z + 20) {
 			transform.position += new Vector3 (0f, 0f, 20f);
 		}
 		AssignLaneToVehicle ();
@@ -307,14 +307,14 @@ public class TrafficAI : MonoBehaviour {
 		targetDir = transform.forward;
 		// The cast covers lanes 0 to 3, matching the four lane values.
 		currentlane = (lane)Random.Range (0, 4);
-		bool sideSign = Persistent<DefaultValues>.Instance.leftSideDriving;
+		bool leftSideDriving = Persistent<DefaultValues>.Instance.leftSideDriving;
 		transform.position = new Vector3 (lanePosition [(int)currentlane], 0, transform.position.z);
 		if (Persistent<DefaultValues>.Instance.mode == DefaultValues.levelmode.twoway) {
 
 			// In two-way mode a car keeps to its own pair of lanes. The pair on the oncoming side
 			// is turned around 180 degrees and drives in reverse.
 			if (currentlane == lane.right1 || currentlane == lane.right2) {
-				if (sideSign) {
+				if (leftSideDriving) {
 					targetDir = transform.forward * -1f;
 					transform.localRotation = new Quaternion (0, 180, 0, 0);
 					carSideMovementLimits [0] = lanePosition [2];
@@ -324,7 +324,7 @@ public class TrafficAI : MonoBehaviour {
 					carSideMovementLimits [1] = lanePosition [3];
 				}
 			} else if (currentlane == lane.left1 || currentlane == lane.left2) {
-				if (!sideSign) {
+				if (!leftSideDriving) {
 					targetDir = transform.forward * -1f;
 					transform.localRotation = new Quaternion (0, 180, 0, 0);
 					carSideMovementLimits [0] = lanePosition [0];
@@ -347,38 +347,38 @@ public class TrafficAI : MonoBehaviour {
 	void AssignNewLaneToVehicle () {
 		changing = true;
 		speed = minSpeed;
-		lane temp = currentlane;
+		lane newLane = currentlane;
 		var location = new Vector3 (1, 0, 0);
 		var left = UnityEngine.Random.Range (0, 2);
 		var mode = (int)Persistent<DefaultValues>.Instance.mode;
 
 		switch (currentlane) {
 		case lane.left1:
-			temp = lane.left2;
+			newLane = lane.left2;
 			break;
 		case lane.left2:
 			// Mode value 1 always keeps the car within its half of the road. Otherwise there is a
 			// 50% chance it crosses into the adjacent pair.
 			if (left == 0 || mode == 1) {
-				temp = lane.left1;
+				newLane = lane.left1;
 				location *= -1;
 			} else 
-				temp = lane.right1;
+				newLane = lane.right1;
 			break;
 		case lane.right1:
 			if (left == 0 || mode == 1) {
-				temp = lane.right2;
+				newLane = lane.right2;
 			} else {
-				temp = lane.left2;
+				newLane = lane.left2;
 				location *= -1;
 			}
 			break;
 		case lane.right2:
-			temp = lane.right1;
+			newLane = lane.right1;
 			location *= -1;
 			break;
 		}
-		StartCoroutine (LaneChanging ((int)location.x, temp));
+		StartCoroutine (LaneChanging ((int)location.x, newLane));
 	}
 	/// <summary>
 	/// Lanes the changing by given direction and selected lane. Also, manages the lights for Left and Right signal, resets speed.
