@@ -350,23 +350,23 @@ public class TrafficAI : MonoBehaviour {
 		lane newLane = currentlane;
 		var location = new Vector3 (1, 0, 0);
 		var left = UnityEngine.Random.Range (0, 2);
-		var mode = (int)Persistent<DefaultValues>.Instance.mode;
+		var mode = Persistent<DefaultValues>.Instance.mode;
 
 		switch (currentlane) {
 		case lane.left1:
 			newLane = lane.left2;
 			break;
 		case lane.left2:
-			// Mode value 1 always keeps the car within its half of the road. Otherwise there is a
+			// Two-way mode always keeps the car within its half of the road. Otherwise there is a
 			// 50% chance it crosses into the adjacent pair.
-			if (left == 0 || mode == 1) {
+			if (left == 0 || mode == DefaultValues.levelmode.twoway) {
 				newLane = lane.left1;
 				location *= -1;
 			} else 
 				newLane = lane.right1;
 			break;
 		case lane.right1:
-			if (left == 0 || mode == 1) {
+			if (left == 0 || mode == DefaultValues.levelmode.twoway) {
 				newLane = lane.right2;
 			} else {
 				newLane = lane.left2;
