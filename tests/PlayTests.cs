@@ -39,7 +39,7 @@ public abstract class RacePlay : Play
 	protected static int Speed { get { return Number("\"(\\d+) Km/h\""); } }
 }
 
-public class StartJob : Play
+public class StartTests : Play
 {
 	[Fact]
 	public void SplashThenDisclaimersThenHomeWithMusic()
@@ -62,7 +62,7 @@ public class StartJob : Play
 	}
 }
 
-public class HomeJob : Play
+public class HomeTests : Play
 {
 	[Fact]
 	public void ShowsTheBalanceAndEveryButtonAndTheCoinBarOpensTheShop()
@@ -80,7 +80,7 @@ public class HomeJob : Play
 	}
 }
 
-public class GarageJob : Play
+public class GarageTests : Play
 {
 	static string CarShown { get { return Find<GarageScreen>().playerVehicle.name; } }
 
@@ -150,7 +150,7 @@ public class GarageJob : Play
 	}
 }
 
-public class LevelSelectionJob : Play
+public class LevelSelectionTests : Play
 {
 	static IEnumerable<string> Road()
 	{
@@ -193,7 +193,7 @@ public class LevelSelectionJob : Play
 	}
 }
 
-public class ModeJob : Play
+public class ModeTests : Play
 {
 	[Fact]
 	public void TwoWayStartsARaceInTwoWayMode()
@@ -217,7 +217,7 @@ public class ModeJob : Play
 	}
 }
 
-public class RaceJob : RacePlay
+public class RaceTests : RacePlay
 {
 	[Fact]
 	public void CountdownDigitsThenGo()
@@ -303,7 +303,7 @@ public class RaceJob : RacePlay
 	}
 }
 
-public class PauseJob : RacePlay
+public class PauseTests : RacePlay
 {
 	[Fact]
 	public void PauseStopsTimeAndResumeCountsDownAgain()
@@ -351,7 +351,7 @@ public class PauseJob : RacePlay
 	}
 }
 
-public class GameOverJob : RacePlay
+public class GameOverTests : RacePlay
 {
 	[Fact]
 	public void ShowsTheScorePaysTheCoinsAndReplayStartsANewRace()
@@ -391,7 +391,7 @@ public class GameOverJob : RacePlay
 	}
 }
 
-public class SettingsJob : RacePlay
+public class SettingsTests : RacePlay
 {
 	[Fact]
 	public void TogglesAreSavedAndSignInCanBeSwitched()
@@ -423,7 +423,7 @@ public class SettingsJob : RacePlay
 	}
 }
 
-public class QuestJob : RacePlay
+public class QuestTests : RacePlay
 {
 	[Fact]
 	public void ListShowsTheCurrentQuestAndHidesLaterOnes()
@@ -460,7 +460,7 @@ public class QuestJob : RacePlay
 	}
 }
 
-public class ShopJob : Play
+public class ShopTests : Play
 {
 	[Fact]
 	public void FourPacksAndAPurchaseEndsInTransactionFailed()
@@ -487,7 +487,7 @@ public class ShopJob : Play
 	}
 }
 
-public class MoreGamesJob : Play
+public class MoreGamesTests : Play
 {
 	[Fact]
 	public void ListsTheCampaignsAndOpensTheirStorePages()
@@ -508,7 +508,7 @@ public class MoreGamesJob : Play
 	}
 }
 
-public class GameServicesJob : Play
+public class GameServicesTests : Play
 {
 	[Fact]
 	public void SignedInTheButtonsShowTheLists()
@@ -533,7 +533,7 @@ public class GameServicesJob : Play
 	}
 }
 
-public class ShareJob : Play
+public class ShareTests : Play
 {
 	[Fact]
 	public void ShareAndRateUs()
@@ -549,7 +549,7 @@ public class ShareJob : Play
 	}
 }
 
-public class BackKeyJob : Play
+public class BackKeyTests : Play
 {
 	[Fact]
 	public void BackFollowsTheScreensAndQuitsFromHome()
@@ -569,7 +569,7 @@ public class BackKeyJob : Play
 	}
 }
 
-public class ProgressJob : Play
+public class ProgressTests : Play
 {
 	[Fact]
 	public void WhatOneRunWroteIsReadBackOnTheNext()
@@ -593,7 +593,7 @@ public class ProgressJob : Play
 	}
 }
 
-public class MessageBoxJob : Play
+public class MessageBoxTests : Play
 {
 	[Fact]
 	public void OkClosesItAndTheShopIsBack()
