@@ -480,8 +480,8 @@ public class GarageScreen : MonoBehaviour
 
 		gsCounterText = GuiBaseClass.CreateText ("" + preferences.GetCoinBalance (), counterBase.transform, skin.font [1], GUIBaseClass.alignment.MiddleLeft, new Vector2 (300, 50), new Vector3 (225.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Left, 25, skin.white);
 
-		GameObject yImage = GuiBaseClass.CreateImage ("Yellow Image", counterBase.transform, skin.grad2, GUIBaseClass.alignment.MiddleRight, new Vector2 (60.0f, 60.0f), new Vector3 (-30.0f, 0.0f, 0.0f));
-		GuiBaseClass.CreateText ("+", yImage.transform, skin.font [1], GUIBaseClass.alignment.MiddleCenter, new Vector2 (60.0f, 60.0f), new Vector3 (0.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Middle, 50, skin.black);
+		GameObject yellowImage = GuiBaseClass.CreateImage ("Yellow Image", counterBase.transform, skin.grad2, GUIBaseClass.alignment.MiddleRight, new Vector2 (60.0f, 60.0f), new Vector3 (-30.0f, 0.0f, 0.0f));
+		GuiBaseClass.CreateText ("+", yellowImage.transform, skin.font [1], GUIBaseClass.alignment.MiddleCenter, new Vector2 (60.0f, 60.0f), new Vector3 (0.0f, 0.0f, 0.0f), GUIBaseClass.textalign.Middle, 50, skin.black);
 
 
 		gsLockedText = GuiBaseClass.CreateText ("Locked", garageScreen.transform, skin.font [1], GUIBaseClass.alignment.TopCenter, new Vector2 (300, 125), new Vector3 (0.0f, -160f, 0.0f), GUIBaseClass.textalign.Middle, 80, skin.yellow);

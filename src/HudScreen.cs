@@ -324,16 +324,16 @@ public class HudScreen : Persistent<HudScreen>
         GuiBaseClass.AddEventTrigger(hudGasButton);
 
         //speedo Info bg
-        GameObject bg1 = GuiBaseClass.CreateSprite("SpeedometerBG", hudScreen.transform, GUIBaseClass.alignment.TopRight, new Vector2(250, 60), new Vector3(-125, -40, 0), skin.semi);
-        GameObject speedIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", bg1.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
+        GameObject speedInfoBG = GuiBaseClass.CreateSprite("SpeedometerBG", hudScreen.transform, GUIBaseClass.alignment.TopRight, new Vector2(250, 60), new Vector3(-125, -40, 0), skin.semi);
+        GameObject speedIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", speedInfoBG.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
         GuiBaseClass.CreateImage("SpeedoIcon", speedIconBG.transform, skin.speedometer, GUIBaseClass.alignment.MiddleRight, new Vector2(40, 40), new Vector3(-27.5f, 0, 0));
-        SpeedInfo = GuiBaseClass.CreateText(string.Empty, bg1.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 60), new Vector3(-20, 0, 0), GUIBaseClass.textalign.Middle, 38, skin.white);
+        SpeedInfo = GuiBaseClass.CreateText(string.Empty, speedInfoBG.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 60), new Vector3(-20, 0, 0), GUIBaseClass.textalign.Middle, 38, skin.white);
 
         //Distance info bg
-        GameObject bg2 = GuiBaseClass.CreateSprite("SpeedometerBG", hudScreen.transform, GUIBaseClass.alignment.TopRight, new Vector2(250, 60), new Vector3(-125, -110, 0), skin.semi);
-        GameObject distIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", bg2.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
+        GameObject distInfoBG = GuiBaseClass.CreateSprite("SpeedometerBG", hudScreen.transform, GUIBaseClass.alignment.TopRight, new Vector2(250, 60), new Vector3(-125, -110, 0), skin.semi);
+        GameObject distIconBG = GuiBaseClass.CreateSprite("SpeedoIconBG", distInfoBG.transform, GUIBaseClass.alignment.MiddleRight, new Vector2(60, 60), new Vector3(-30, 0, 0), skin.customYellow);
         GuiBaseClass.CreateImage("SpeedoIcon", distIconBG.transform, skin.distance, GUIBaseClass.alignment.MiddleRight, new Vector2(40, 40), new Vector3(-27.5f, 0, 0));
-        DistInfo = GuiBaseClass.CreateText(string.Empty, bg2.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 60), new Vector3(-20, 0, 0), GUIBaseClass.textalign.Middle, 38, skin.white);
+        DistInfo = GuiBaseClass.CreateText(string.Empty, distInfoBG.transform, skin.font[0], GUIBaseClass.alignment.MiddleCenter, new Vector2(300, 60), new Vector3(-20, 0, 0), GUIBaseClass.textalign.Middle, 38, skin.white);
 
         //Score
         GameObject scoreBg = GuiBaseClass.CreateSprite("ScoreBG", hudScreen.transform, GUIBaseClass.alignment.TopLeft, new Vector2(300, 80), new Vector3(150, -50, 0), skin.semi);

@@ -140,11 +140,11 @@ public class QuestsScreen : MonoBehaviour {
 			QuestMaster.QuestLib[] allQuests = master.quests;
 			// Assumes master.quests holds at least length entries; a shorter array throws here.
 			for (int i = 0; i < length; i++) {
-				string questNo = (i + 1).ToString () + ". " + master.ResolveQuestStatement (allQuests [i]);
+				string questLine = (i + 1).ToString () + ". " + master.ResolveQuestStatement (allQuests [i]);
 				int questReward = allQuests[i].reward;
 
 				GameObject questBase = GuiBaseClass.CreateImage ("Quest" + i, content.transform, skin.grad5, GUIBaseClass.alignment.MiddleCenter, new Vector2 (0f, 0f), new Vector3 (0f, 0f, 0f));
-				GameObject message = GuiBaseClass.CreateText (string.Empty + questNo, questBase.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (800f, 50f), new Vector3 (405f, 0f, 0f), GUIBaseClass.textalign.Left, 35, skin.white);
+				GameObject message = GuiBaseClass.CreateText (string.Empty + questLine, questBase.transform, skin.font [0], GUIBaseClass.alignment.MiddleLeft, new Vector2 (800f, 50f), new Vector3 (405f, 0f, 0f), GUIBaseClass.textalign.Left, 35, skin.white);
 				GameObject reward = GuiBaseClass.CreateText (string.Empty + questReward, questBase.transform, skin.font [0], GUIBaseClass.alignment.MiddleRight, new Vector2 (200f, 50f), new Vector3 (-100f, 0f), GUIBaseClass.textalign.Middle, 35, skin.white);
 				GameObject coinIconMarker = GuiBaseClass.CreateImage ("Coins", questBase.transform, skin.coins, GUIBaseClass.alignment.MiddleRight, new Vector2 (50f, 50f), new Vector3 (-30f, 0f, 0f));
 				GameObject completedMarker = GuiBaseClass.CreateImage ("Coins", questBase.transform, skin.missionComplete, GUIBaseClass.alignment.MiddleRight, new Vector2 (55.5f, 50f), new Vector3 (-50f, 0f, 0f));
@@ -154,7 +154,7 @@ public class QuestsScreen : MonoBehaviour {
 				// Finished quests hide the reward and coin icon and show the completed marker
 				// instead.
 				if(i < currentQuestIndex){
-					message.GetComponent<Text>().text = questNo;
+					message.GetComponent<Text>().text = questLine;
 					message.GetComponent<Text> ().color = skin.green;
 					reward.SetActive (false);
 					coinIconMarker.SetActive (false);

@@ -57,12 +57,12 @@ public class SplashScreen : MonoBehaviour {
         // Offsets are fractions of the reference width, 1280: this title sits 1280/6, about 213,
         // above centre, and the lines below sit at +53, -53 and -160.
         GuiBaseClass.CreateText("DISCLAIMER", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.5f, height / 4), new Vector3(0, width / 6, 0), GUIBaseClass.textalign.Middle, 60, skin.white);
-        GameObject lt_1 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, width / 24, 0), GUIBaseClass.textalign.Middle, 40, skin.white);
-        lt_1.GetComponent<Text>().text = "THIS GAME IS IN DEVELOPMENT STAGE.";
-        GameObject lt_2 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, -width / 24, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
-        lt_2.GetComponent<Text>().text = "IF YOU WANT THIS PROJECT TO BE CONTINUED AND UPDATED \n THE BEST CONTRIBUTION IS GIVE IT A GOOD RATING AT THE STORE.";
-        GameObject lt_3 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, -width / 8, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
-        lt_3.GetComponent<Text>().text = "GOOD RATING WILL ALLOW US TO ACCOMPLISH THE REQUESTS \n AND SUGGESTIONS OF USERS AND GET TO A FINAL VERSION.";
+        GameObject line1 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, width / 24, 0), GUIBaseClass.textalign.Middle, 40, skin.white);
+        line1.GetComponent<Text>().text = "THIS GAME IS IN DEVELOPMENT STAGE.";
+        GameObject line2 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, -width / 24, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
+        line2.GetComponent<Text>().text = "IF YOU WANT THIS PROJECT TO BE CONTINUED AND UPDATED \n THE BEST CONTRIBUTION IS GIVE IT A GOOD RATING AT THE STORE.";
+        GameObject line3 = GuiBaseClass.CreateText("content_1", splashScreen.transform, skin.font[1], GUIBaseClass.alignment.MiddleCenter, new Vector2(width / 1.15f, height / 3), new Vector3(0, -width / 8, 0), GUIBaseClass.textalign.Middle, 35, skin.white);
+        line3.GetComponent<Text>().text = "GOOD RATING WILL ALLOW US TO ACCOMPLISH THE REQUESTS \n AND SUGGESTIONS OF USERS AND GET TO A FINAL VERSION.";
 
     }
 }
