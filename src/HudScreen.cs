@@ -167,20 +167,12 @@ public class HudScreen : Persistent<HudScreen>
         updateHud = true;
     }
 
-    /// <summary>
-    /// The click event fires on release, so it ends the gas or brake press that ButtTouchedDown
-    /// started.
-    /// </summary>
     void ButtonClickListener(GameObject go)
     {
         if (go == hudCamButton)
             ChangeView();
         if (go == hudPauseButton)
             PauseGame();
-        if (go == hudGasButton)
-            GasListener(false);
-        if (go == hudBrakeButton)
-            BrakeListener(false);
     }
 
     void ChangeView()
