@@ -367,11 +367,10 @@ public class ObjectPool : Persistent<ObjectPool>
 				tempBlock.transform.position = lastBlockPos;
 			}
 		} else {
-			// On first creation the layout starts from the object's position, as in the reset
-			// branch above, whatever an earlier level left in lastBlockPos.
-			if (resetBlocks) {
-				resetBlocks = false;
-			}
+			// First creation lays the road out anew, so a pending reset is done with. The layout
+			// starts from the object's position, as in the reset branch above, whatever an earlier
+			// level left in lastBlockPos.
+			resetBlocks = false;
 			// Same backward offset as the reset branch, with 100 units per pooled block, so the
 			// initial blocks are laid out contiguously.
 			lastBlockPos = transform.position + transform.forward * (1 - (Blocks.Length * noOfBlocksToPool)) * 100;
